@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using SMath.Controls;
 using SMath.Manager;
 using SMath.Math;
-using SMath.Math.Numeric;
 
 namespace plotlyns
 {

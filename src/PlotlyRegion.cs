@@ -7,12 +7,6 @@ using System.Windows.Forms;
 using SMath.Controls;
 using SMath.Manager;
 using SMath.Math;
-using SMath.Math.Symbolic;
-using SMath.Math.UnitsOfMeasurement;
-using SMath.Math.Solve;
-using SMath.Math.Solve.Expressions;
-using SMath.Math.Matrices;
-using SMath.MathObjects.Common;
 using SMath.Drawing;
 using plotlyns.Properties;
 

@@ -1,0 +1,51 @@
+using System.Drawing;
+using System.IO;
+using SMath.Controls;
+using SMath.Manager;
+
+namespace plotlyns
+{
+	/// <summary>
+	/// Shows the plot that index.html draws in the browser of a hidden form.
+	/// </summary>
+	public class Canvas : RegionBase
+	{
+		HiddenForm form;
+
+		public Canvas(SessionProfile sessionProfile) : base(sessionProfile)
+		{
+			Size = new Size(400, 300);
+		}
+
+		public Canvas(Canvas canvas) : base(canvas)
+		{
+		}
+
+		public HiddenForm Form
+		{
+			get { return form; }
+			set
+			{
+				form = value;
+				PlotlyRegion plugin = new PlotlyRegion();
+				form.Browser.Navigate(Path.Combine(plugin.CurrentDir, plugin.Page));
+			}
+		}
+
+		public override RegionBase Clone()
+		{
+			return new Canvas(this);
+		}
+
+		public override void OnPaint(PaintEventOptions e)
+		{
+			using (Bitmap snapshot = new Bitmap(Size.Width, Size.Height))
+			{
+				form.Browser.DrawToBitmap(snapshot, new Rectangle(Point.Empty, Size));
+				e.Graphics.DrawImage(snapshot, 0, 0);
+			}
+			if (Border)
+				e.Graphics.DrawRectangle(Pens.Gray, 0, 0, Size.Width - 1, Size.Height - 1);
+		}
+	}
+}

@@ -1,0 +1,58 @@
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using System.Xml;
+using plotlyns;
+using SMath.Controls;
+using SMath.Manager;
+using Xunit;
+
+public class Tests
+{
+	readonly PlotlyRegion plugin = new PlotlyRegion();
+	readonly SessionProfile profile = new SessionProfile { CurrentLanguage = { StringsGUI = { [151] = "Insert" } } };
+
+	Plotly Insert()
+	{
+		MenuButtonArgs args = new MenuButtonArgs { SessionProfile = profile };
+		plugin.GetMenuItems(profile)[0].Children[0].Action(args);
+		return (Plotly)args.CurrentRegion;
+	}
+
+	[Fact]
+	public void InitializeWritesPageAndScriptButKeepsACopy()
+	{
+		string page = Path.Combine(plugin.CurrentDir, plugin.Page), script = Path.Combine(plugin.CurrentDir, plugin.PlotlyJS);
+		File.WriteAllText(page, "kept");
+		File.Delete(script);
+		plugin.Initialize();
+		Assert.Equal("kept", File.ReadAllText(page));
+		Assert.True(new FileInfo(script).Length > 1000000);
+		File.Delete(page);
+		plugin.Initialize();
+		Assert.Contains(plugin.PlotlyJS, File.ReadAllText(page));
+	}
+
+	[Fact]
+	public void MenuGroupHoldsPlotlyButtonThatInsertsRegion()
+	{
+		MenuButton group = plugin.GetMenuItems(profile).Single(), button = group.Children.Single();
+		Assert.Equal("Insert", group.Text);
+		Assert.Equal("Plotly", button.Text);
+		Assert.Equal(MenuButtonBehavior.ToolBarButton, button.Behavior);
+		Assert.NotNull(button.Icon);
+		Assert.IsType<Plotly>(Insert());
+	}
+
+	[Fact]
+	public void SecondMouseUpRepaints()
+	{
+		Plotly region = Insert();
+		int repaints = 0;
+		region.Invalidated += delegate { repaints++; };
+		region.OnMouseUp(null);
+		Assert.Equal(0, repaints);
+		region.OnMouseUp(null);
+		Assert.Equal(1, repaints);
+	}
+}
