@@ -32,6 +32,7 @@ static class Program
 				matrix[r, c] = double.Parse(rows[r][c], CultureInfo.InvariantCulture);
 		region.Terms = new[] { new Term("M") };
 		region.OnEvaluation(new Store { ["M"] = matrix });
+		Console.WriteLine(region.canv.Traces);
 
 		using (XmlWriter writer = XmlWriter.Create(Console.Out, new XmlWriterSettings { OmitXmlDeclaration = true }))
 		{

@@ -1,5 +1,6 @@
 using System.Drawing;
 using System.IO;
+using System.Windows.Forms;
 using SMath.Controls;
 using SMath.Manager;
 
@@ -11,6 +12,9 @@ namespace plotlyns
 	public class Canvas : RegionBase
 	{
 		HiddenForm form;
+
+		/// <summary>The Plotly traces as JSON.</summary>
+		public string Traces { get; set; } = "[]";
 
 		public Canvas(SessionProfile sessionProfile) : base(sessionProfile)
 		{
@@ -27,9 +31,20 @@ namespace plotlyns
 			set
 			{
 				form = value;
+				form.Browser.DocumentCompleted += delegate { Plot(); };
 				PlotlyRegion plugin = new PlotlyRegion();
 				form.Browser.Navigate(Path.Combine(plugin.CurrentDir, plugin.Page));
 			}
+		}
+
+		/// <summary>
+		/// Hands the traces and layout to the page's plot(data, layout) once the page is loaded.
+		/// </summary>
+		public void Plot()
+		{
+			form.ClientSize = Size;
+			if (form.Browser.ReadyState == WebBrowserReadyState.Complete)
+				form.Browser.Document.InvokeScript("plot", new object[] { Traces, "{}" });
 		}
 
 		public override RegionBase Clone()

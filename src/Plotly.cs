@@ -1,5 +1,8 @@
+using System;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using SMath.Controls;
 using SMath.Manager;
@@ -39,8 +42,24 @@ namespace plotlyns
 			canv.Form.Show();
 		}
 
+		/// <summary>
+		/// Plots each further column of the input matrix against its first.
+		/// </summary>
 		void ParseInput(Entry entry, Store store)
 		{
+			double[,] matrix = store.Evaluate(entry) as double[,];
+			if (matrix == null || matrix.GetLength(1) < 2)
+				throw new ArgumentException("The input must be a matrix of two or more columns.");
+
+			canv.Traces = "[" + string.Join(",", Enumerable.Range(1, matrix.GetLength(1) - 1)
+				.Select(c => "{\"x\":" + Column(matrix, 0) + ",\"y\":" + Column(matrix, c) + "}")) + "]";
+			canv.Plot();
+		}
+
+		static string Column(double[,] matrix, int column)
+		{
+			return "[" + string.Join(",", Enumerable.Range(0, matrix.GetLength(0))
+				.Select(r => matrix[r, column].ToString("R", CultureInfo.InvariantCulture))) + "]";
 		}
 
 

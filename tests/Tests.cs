@@ -1,10 +1,11 @@
-using System.ComponentModel;
+using System;
 using System.IO;
 using System.Linq;
 using System.Xml;
 using plotlyns;
 using SMath.Controls;
 using SMath.Manager;
+using SMath.Math;
 using Xunit;
 
 public class Tests
@@ -54,5 +55,19 @@ public class Tests
 		Assert.Equal(0, repaints);
 		region.OnMouseUp(null);
 		Assert.Equal(1, repaints);
+	}
+
+	[Fact]
+	public void EvaluationPlotsFurtherColumnsAgainstFirst()
+	{
+		Plotly region = Insert();
+		region.Terms = new[] { new Term("M") };
+		region.OnEvaluation(new Store { ["M"] = new double[,] { { 1, 2, 3 }, { 2, 4.5, -6 }, { 3, 6, 9 } } });
+		Assert.Equal("[{\"x\":[1,2,3],\"y\":[2,4.5,6]},{\"x\":[1,2,3],\"y\":[3,-6,9]}]", region.canv.Traces);
+
+		region = Insert();
+		region.Terms = new[] { new Term("2") };
+		Assert.Throws<ArgumentException>(() => region.OnEvaluation(new Store()));
+		Assert.Equal("[]", region.canv.Traces);
 	}
 }
