@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
@@ -9,12 +10,16 @@ namespace plotlyns
 	/// <summary>
 	/// Shows the plot that index.html draws in the browser of a hidden form.
 	/// </summary>
+	[TypeConverter(typeof(TypeConverterOf<Canvas>))]
 	public class Canvas : RegionBase
 	{
 		HiddenForm form;
 
-		/// <summary>The Plotly traces as JSON.</summary>
+		/// <summary>The Plotly traces and layout as JSON.</summary>
 		public string Traces { get; set; } = "[]";
+
+		[Browsable(true), XmlSerializable]
+		public string Layout { get; set; } = "{}";
 
 		public Canvas(SessionProfile sessionProfile) : base(sessionProfile)
 		{
@@ -44,7 +49,7 @@ namespace plotlyns
 		{
 			form.ClientSize = Size;
 			if (form.Browser.ReadyState == WebBrowserReadyState.Complete)
-				form.Browser.Document.InvokeScript("plot", new object[] { Traces, "{}" });
+				form.Browser.Document.InvokeScript("plot", new object[] { Traces, Layout });
 		}
 
 		public override RegionBase Clone()

@@ -84,7 +84,13 @@ namespace plotlyns
 
 		public void ShowFormatDialog()
 		{
-
+			using (Form dialog = new Form { Text = "Format" })
+			{
+				dialog.Controls.Add(new PropertyGrid { Dock = DockStyle.Fill, SelectedObject = canv });
+				dialog.ShowDialog();
+			}
+			canv.Plot();
+			Update();
 		}
 
 

@@ -1,7 +1,7 @@
 using System;
+using System.ComponentModel;
 using System.IO;
 using System.Linq;
-using System.Xml;
 using plotlyns;
 using SMath.Controls;
 using SMath.Manager;
@@ -69,5 +69,18 @@ public class Tests
 		region.Terms = new[] { new Term("2") };
 		Assert.Throws<ArgumentException>(() => region.OnEvaluation(new Store()));
 		Assert.Equal("[]", region.canv.Traces);
+	}
+
+	[Fact]
+	public void FormatCaptionFollowsLanguageAndListsLayoutAlone()
+	{
+		MenuContext context = new MenuContext { SessionProfile = profile };
+		Assert.Equal("Format...", plugin.GetContextMenuItems(context)[0].Text);
+		profile.CurrentLanguage.Abbr = "RUS";
+		Assert.Equal("Формат...", plugin.GetContextMenuItems(context)[0].Text);
+
+		Canvas canvas = Insert().canv;
+		PropertyDescriptorCollection settings = TypeDescriptor.GetConverter(canvas).GetProperties(canvas);
+		Assert.Equal("Layout", settings.Cast<PropertyDescriptor>().Single().Name);
 	}
 }
