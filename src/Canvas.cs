@@ -1,6 +1,8 @@
 using System.ComponentModel;
 using System.Drawing;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using SMath.Controls;
 using SMath.Manager;
@@ -28,7 +30,12 @@ namespace plotlyns
 
 		public Canvas(Canvas canvas) : base(canvas)
 		{
+			Traces = canvas.Traces;
+			foreach (PropertyInfo setting in Settings)
+				setting.SetValue(this, setting.GetValue(canvas));
 		}
+
+		static readonly PropertyInfo[] Settings = typeof(Canvas).GetProperties().Where(p => p.IsDefined(typeof(XmlSerializable))).ToArray();
 
 		public HiddenForm Form
 		{
@@ -55,6 +62,18 @@ namespace plotlyns
 		public override RegionBase Clone()
 		{
 			return new Canvas(this);
+		}
+
+		public override void ToXml(StorageWriter storage, FileParsingContext parsingContext)
+		{
+			foreach (PropertyInfo setting in Settings)
+				storage.Writer.WriteAttributeString(setting.Name, (string)setting.GetValue(this));
+		}
+
+		public override void FromXml(StorageReader storage, FileParsingContext parsingContext)
+		{
+			foreach (PropertyInfo setting in Settings)
+				setting.SetValue(this, storage.Reader.GetAttribute(setting.Name) ?? setting.GetValue(this));
 		}
 
 		public override void OnPaint(PaintEventOptions e)

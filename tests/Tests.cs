@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
+using System.Xml;
 using plotlyns;
 using SMath.Controls;
 using SMath.Manager;
@@ -82,5 +83,27 @@ public class Tests
 		Canvas canvas = Insert().canv;
 		PropertyDescriptorCollection settings = TypeDescriptor.GetConverter(canvas).GetProperties(canvas);
 		Assert.Equal("Layout", settings.Cast<PropertyDescriptor>().Single().Name);
+	}
+
+	[Fact]
+	public void LayoutSurvivesSaveLoadAndClone()
+	{
+		Plotly region = Insert(), loaded = Insert();
+		region.canv.Layout = "{\"title\":\"T\"}";
+		region.DescriptionLocation = ElementPosition.Top;
+		StringWriter xml = new StringWriter();
+		using (XmlWriter writer = XmlWriter.Create(xml))
+		{
+			writer.WriteStartElement(plugin.TagName);
+			region.ToXml(new StorageWriter { Writer = writer }, new FileParsingContext());
+		}
+		XmlReader reader = XmlReader.Create(new StringReader(xml.ToString()));
+		reader.MoveToContent();
+		loaded.FromXml(new StorageReader { Reader = reader }, new FileParsingContext());
+		Assert.Equal(region.canv.Layout, loaded.canv.Layout);
+
+		Plotly clone = (Plotly)region.Clone();
+		Assert.Equal(region.canv.Layout, clone.canv.Layout);
+		Assert.Equal(ElementPosition.Top, clone.DescriptionLocation);
 	}
 }
