@@ -17,7 +17,7 @@ namespace plotlyns
 	{
 		HiddenForm form;
 
-		/// <summary>The Plotly traces and layout as JSON.</summary>
+		/// <summary>The Plotly traces as JSON.</summary>
 		public string Traces { get; set; } = "[]";
 
 		[Browsable(true), XmlSerializable]

@@ -51,8 +51,9 @@ namespace plotlyns
 			if (matrix == null || matrix.GetLength(1) < 2)
 				throw new ArgumentException("The input must be a matrix of two or more columns.");
 
+			string x = Column(matrix, 0);
 			canv.Traces = "[" + string.Join(",", Enumerable.Range(1, matrix.GetLength(1) - 1)
-				.Select(c => "{\"x\":" + Column(matrix, 0) + ",\"y\":" + Column(matrix, c) + "}")) + "]";
+				.Select(c => "{\"x\":" + x + ",\"y\":" + Column(matrix, c) + "}")) + "]";
 			canv.Plot();
 		}
 
