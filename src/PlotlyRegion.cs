@@ -125,9 +125,9 @@ namespace plotlyns
 				string pagePathFile = Path.Combine(CurrentDir, Page);
 
 				{
-					// An existing file is never overwritten, so a copy already on disk stays as it
-					// is; the file is created only when the resource was found.
-					if (!File.Exists(pagePathFile) && !String.IsNullOrEmpty(pageFile))
+					// The file is written afresh at each start, so a copy cut short by an earlier
+					// failure is replaced; it is written only when the resource was found.
+					if (!String.IsNullOrEmpty(pageFile))
 					using (var exportFileStream = File.Create(pagePathFile))
 					{
 						var resourcesStream = ExecAssembly.GetManifestResourceStream(pageFile);
@@ -146,7 +146,7 @@ namespace plotlyns
 				pagePathFile = Path.Combine(CurrentDir, PlotlyJS);
 
 				{
-					if (!File.Exists(pagePathFile) && !String.IsNullOrEmpty(pageFile))
+					if (!String.IsNullOrEmpty(pageFile))
 						using (var exportFileStream = File.Create(pagePathFile))
 						{
 							var resourcesStream = ExecAssembly.GetManifestResourceStream(pageFile);

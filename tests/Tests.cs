@@ -22,17 +22,14 @@ public class Tests
 	}
 
 	[Fact]
-	public void InitializeWritesPageAndScriptButKeepsACopy()
+	public void InitializeWritesPageAndScriptOverACopyCutShort()
 	{
 		string page = Path.Combine(plugin.CurrentDir, plugin.Page), script = Path.Combine(plugin.CurrentDir, plugin.PlotlyJS);
-		File.WriteAllText(page, "kept");
+		File.WriteAllText(page, "<html");
 		File.Delete(script);
 		plugin.Initialize();
-		Assert.Equal("kept", File.ReadAllText(page));
-		Assert.True(new FileInfo(script).Length > 1000000);
-		File.Delete(page);
-		plugin.Initialize();
 		Assert.Contains(plugin.PlotlyJS, File.ReadAllText(page));
+		Assert.True(new FileInfo(script).Length > 1000000);
 	}
 
 	[Fact]
