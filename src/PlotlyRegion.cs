@@ -105,10 +105,10 @@ namespace plotlyns
 
 			// The toolbar button is nested under a group captioned by the host's GUI string at
 			// index 151.
-			MenuButton item1Html5Cavas = new MenuButton(sessionProfile.CurrentLanguage.StringsGUI[151]);
-			item1Html5Cavas.AppendChild(itemPlotlyRegion);
+			MenuButton itemGroup = new MenuButton(sessionProfile.CurrentLanguage.StringsGUI[151]);
+			itemGroup.AppendChild(itemPlotlyRegion);
 
-			return new[] {item1Html5Cavas};
+			return new[] {itemGroup};
 		}
 
 
@@ -120,17 +120,17 @@ namespace plotlyns
 			
 			try
 			{
-				// extact html file
-				string pageFile = Array.Find(ExecAssembly.GetManifestResourceNames(), s => s.EndsWith(Page));
-				string pagePathFile = Path.Combine(CurrentDir, Page);
+				// extract html file
+				string resourceName = Array.Find(ExecAssembly.GetManifestResourceNames(), s => s.EndsWith(Page));
+				string filePath = Path.Combine(CurrentDir, Page);
 
 				{
 					// The file is written afresh at each start, so a copy cut short by an earlier
 					// failure is replaced; it is written only when the resource was found.
-					if (!String.IsNullOrEmpty(pageFile))
-					using (var exportFileStream = File.Create(pagePathFile))
+					if (!String.IsNullOrEmpty(resourceName))
+					using (var exportFileStream = File.Create(filePath))
 					{
-						var resourcesStream = ExecAssembly.GetManifestResourceStream(pageFile);
+						var resourcesStream = ExecAssembly.GetManifestResourceStream(resourceName);
 						// Streams are not disposed here; only the created output file is closed by
 						// the using block.
 						resourcesStream?.Seek(0, SeekOrigin.Begin);
@@ -142,14 +142,14 @@ namespace plotlyns
 
 
 				// extract javascript file
-				pageFile = Array.Find(ExecAssembly.GetManifestResourceNames(), s => s.EndsWith(PlotlyJS));
-				pagePathFile = Path.Combine(CurrentDir, PlotlyJS);
+				resourceName = Array.Find(ExecAssembly.GetManifestResourceNames(), s => s.EndsWith(PlotlyJS));
+				filePath = Path.Combine(CurrentDir, PlotlyJS);
 
 				{
-					if (!String.IsNullOrEmpty(pageFile))
-						using (var exportFileStream = File.Create(pagePathFile))
+					if (!String.IsNullOrEmpty(resourceName))
+						using (var exportFileStream = File.Create(filePath))
 						{
-							var resourcesStream = ExecAssembly.GetManifestResourceStream(pageFile);
+							var resourcesStream = ExecAssembly.GetManifestResourceStream(resourceName);
 							resourcesStream?.Seek(0, SeekOrigin.Begin);
 							if (resourcesStream != null)
 								resourcesStream.CopyTo(exportFileStream);
