@@ -1,18 +1,8 @@
 using System;
-using System.Collections.Generic;
-using System.Drawing;
 using System.IO;
 using System.Reflection;
-using System.Windows.Forms;
 using SMath.Controls;
 using SMath.Manager;
-using SMath.Math;
-using SMath.Drawing;
-using plotlyns.Properties;
-
-
-
-
 
 namespace plotlyns
 {
