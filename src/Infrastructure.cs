@@ -1,7 +1,6 @@
 using System;
+using System.ComponentModel;
 using System.Linq;
-using System.Reflection;
-using System.Windows.Forms;
 
 namespace plotlyns
 {
@@ -11,17 +10,17 @@ namespace plotlyns
 	/// Type converter that exposes the properties of T, so a property grid can expand a value of
 	/// this type.
 	/// </summary>
-	public class TypeConverterOf<T> : System.ComponentModel.TypeConverter
+	public class TypeConverterOf<T> : TypeConverter
 	{
-		public override bool GetPropertiesSupported(System.ComponentModel.ITypeDescriptorContext context)
+		public override bool GetPropertiesSupported(ITypeDescriptorContext context)
 		{
 			return true;
 		}
-		public override System.ComponentModel.PropertyDescriptorCollection GetProperties(System.ComponentModel.ITypeDescriptorContext context, object value, Attribute[] attributes)
+		public override PropertyDescriptorCollection GetProperties(ITypeDescriptorContext context, object value, Attribute[] attributes)
 		{
 			// Only properties carrying a BrowsableAttribute set to true are listed; a property
 			// with no such attribute is left out, since Any finds nothing.
-			return new System.ComponentModel.PropertyDescriptorCollection(System.ComponentModel.TypeDescriptor.GetProperties(typeof(T)).Cast<System.ComponentModel.PropertyDescriptor>().ToList().Where(p => p.Attributes.OfType<System.ComponentModel.BrowsableAttribute>().Any(a => a.Browsable)).ToList().ToArray());
+			return new PropertyDescriptorCollection(TypeDescriptor.GetProperties(typeof(T)).Cast<PropertyDescriptor>().Where(p => p.Attributes.OfType<BrowsableAttribute>().Any(a => a.Browsable)).ToArray());
 		}
 	}
 }
